@@ -15,7 +15,6 @@ using Application.Commom;
 using Nova.PDLayer.Plugins.ChipCommon.Abstracts;
 using Nova.PDLayer.Plugins.ChipCommon.Helper;
 using Nova.PDLayer.Plugins.ChipCommonUI.ViewModel;
-using Nova.SILayer.HardwareWrapper;
 
 namespace DecodeChip_HX6016ND
 {
