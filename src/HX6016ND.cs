@@ -70,10 +70,9 @@ namespace DecodeChip_HX6016ND
             {
                 return;
             }
-            var data200 = readScanBoardParam.Address200Data;
             // Inverse of the +7 offset used when writing; only the low nibble counts, so byte 0x2F
             // gives 15 - 7 = 8. Index 398 is offset 0x18E, the register the packets write.
-            ShadowEliminationLevel = (data200[398] & 0xF) - 7;
+            ShadowEliminationLevel = (readScanBoardParam.Address200Data[398] & 0xF) - 7;
         }
 
         public byte[] GetDecodeRamTable(byte[] ramtable = null, bool issmart = false)
