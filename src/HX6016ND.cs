@@ -54,7 +54,7 @@ namespace DecodeChip_HX6016ND
             // Any other element type gets an empty list.
             if (typeof(TSource) == typeof(PackageRequest))
             {
-                packageList.Add((TSource)(object)GetPackage(new PackageRequest { TagAddr = 0x000000A0, DataFour = new byte[1] { pr }, Offset = 0X018E, SleepTime = 0 }));
+                packageList.Add((TSource)(object)GetPackage(new PackageRequest { TagAddr = 0x000000A0, DataFour = new byte[1] { pr }, Offset = 0x018E, SleepTime = 0 }));
             }
             else if (typeof(TSource) == typeof(Block))
             {
